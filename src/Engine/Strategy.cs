@@ -177,7 +177,7 @@ namespace PocketRackO.Engine
 		}
 		
 		/// <summary>
-		/// Each locked card adds 1000, so the lock count outweighs every other term. NOVICE scores
+		/// Each locked card adds 1000, so the lock count outweighs every other term. EASY scores
 		/// locks only; NORMAL adds round score, perfect run and smallest interval; harder levels
 		/// add averages and availability ratios.
 		/// </summary>
@@ -185,7 +185,7 @@ namespace PocketRackO.Engine
 			float weight = 0;
 			weight += lockedNumbersCountWeight * LockedNumbersCount;
 
-            if (difficulty != GameDifficulty.NOVICE)
+            if (difficulty != GameDifficulty.EASY)
             {
                 Player player = new Player(memory, difficulty);
                 player.InitializeHand(Hand);
@@ -383,7 +383,7 @@ namespace PocketRackO.Engine
 				return interval_index;
 			}
 			
-			if (level > 0 && difficulty != GameDifficulty.NOVICE) {
+			if (level > 0 && difficulty != GameDifficulty.EASY) {
 				int bestIndex = NOPLAY;
 				for (int i = 0; i < 10; i++) {
 					/* NOTE: This has recursive inside */
