@@ -573,7 +573,8 @@ namespace PocketRackO
             {
                 game.ExitGame();
             }
-            Application.Exit();
+            // Close, not Application.Exit: under Mono only Close raises Closed, which saves the game.
+            Close();
         }
 
         private void miNewGame_Click(object sender, EventArgs e)
