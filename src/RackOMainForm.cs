@@ -594,6 +594,8 @@ namespace PocketRackO
             // Old listeners are detached before the game is replaced, so events from the previous
             // game do not repaint the form.
             clear();
+            // Continue/Next belongs to the old game's Rack-O or round end.
+            miNextRound.Enabled = false;
             UnInitializeGameListeners();
             game = new Game(numPlayers, profile.Options.Difficulty, profile.Options.ObligatoryPerfectRun, partnership);
             InitializeGameListeners();

@@ -34,8 +34,14 @@ namespace PocketRackO.Tests
             TestSupport.EmptyProfile();
             using (RackOMainForm form = new RackOMainForm())
             {
-                TestSupport.Click(form, "miPartners_Click");
+                // A round ended in the old game leaves nothing to continue in the new one.
                 Game game = TestSupport.Get<Game>(form, "game");
+                game.HumanPlayer.InitializeHand(1, 2, 3, 4, 5, 6, 7, 8, 9, 10);
+                game.CallRackO(game.HumanPlayer);
+                Assert.True(TestSupport.Get<MenuItem>(form, "miNextRound").Enabled);
+                TestSupport.Click(form, "miPartners_Click");
+                Assert.False(TestSupport.Get<MenuItem>(form, "miNextRound").Enabled);
+                game = TestSupport.Get<Game>(form, "game");
                 Assert.True(game.IsPartnership);
                 Assert.Equal(4, game.NumPlayers);
                 // Pressing the partner's pawn shows the partner's rack.
