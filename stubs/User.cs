@@ -104,7 +104,7 @@ namespace PocketLib2.User
             get
             {
                 return System.Array.FindAll(typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance),
-                    delegate(PropertyInfo p) { return p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0; });
+                    delegate(PropertyInfo p) { return p.CanRead && p.CanWrite; });
             }
         }
     }

@@ -110,29 +110,20 @@ namespace PocketRackO.Tests
             Assert.Equal(15, Game.calculateRoundScore(player, game.HumanPlayer));
         }
 
-        [Fact]
-        public void ReachingFiveHundredEndsTheGameWithTheHighestTotal()
+        [Theory]
+        [InlineData(495, true)]
+        [InlineData(500, false)]
+        public void ReachingFiveHundredEndsTheGameWithTheHighestTotalOrATie(int otherTotal, bool humanWins)
         {
+            // The human's 430 + 75 against seat 1's total + 5: 505 to 500 wins, 505 to 505 ties.
             Game game = RoundToCall(false);
             game.HumanPlayer.TotalScore = 430;
-            game[1].TotalScore = 495;
+            game[1].TotalScore = otherTotal;
             List<Player> winners = new List<Player>();
             game.OnGameEnd += p => winners.Add(p);
             game.CallRackO(game.HumanPlayer);
-            Assert.Equal(new[] { game.HumanPlayer }, winners);
+            Assert.Equal(new[] { humanWins ? game.HumanPlayer : null }, winners);
             Assert.True(game.IsFinished);
-        }
-
-        [Fact]
-        public void EqualHighestTotalsAreATie()
-        {
-            Game game = RoundToCall(false);
-            game.HumanPlayer.TotalScore = 430;
-            game[1].TotalScore = 500;
-            List<Player> winners = new List<Player>();
-            game.OnGameEnd += p => winners.Add(p);
-            game.CallRackO(game.HumanPlayer);
-            Assert.Equal(new Player[] { null }, winners);
         }
 
         [Fact]
