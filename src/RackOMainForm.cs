@@ -105,17 +105,21 @@ namespace PocketRackO
                     throw new Exception();
                 }
                 byte[] data = game.Save();
-                RegistryKey key = profile.Root.CreateSubKey(profile.SaveKeyName);
-                key.SetValue(GAME_SAVE_KEY, data, RegistryValueKind.Binary);
+                using (RegistryKey key = profile.Root.CreateSubKey(profile.SaveKeyName))
+                {
+                    key.SetValue(GAME_SAVE_KEY, data, RegistryValueKind.Binary);
+                }
             }
             catch (Exception)
             {
                 // Any failure while saving also removes the stored value, so a partial or stale
                 // save is never left behind.
-                RegistryKey key = profile.Root.OpenSubKey(profile.SaveKeyName, true);
-                if (key != null)
+                using (RegistryKey key = profile.Root.OpenSubKey(profile.SaveKeyName, true))
                 {
-                    key.DeleteValue(GAME_SAVE_KEY, false);
+                    if (key != null)
+                    {
+                        key.DeleteValue(GAME_SAVE_KEY, false);
+                    }
                 }
             }
         }
@@ -126,7 +130,14 @@ namespace PocketRackO
         /// </summary>
         private void LoadGame()
         {
-            byte[] data = (byte[])profile.Root.OpenSubKey(profile.SaveKeyName).GetValue(GAME_SAVE_KEY, null);
+            byte[] data = null;
+            using (RegistryKey key = profile.Root.OpenSubKey(profile.SaveKeyName))
+            {
+                if (key != null)
+                {
+                    data = (byte[])key.GetValue(GAME_SAVE_KEY, null);
+                }
+            }
             if (data != null)
             {
                 try
@@ -872,7 +883,7 @@ namespace PocketRackO
             }
             else
             {
-                for (int i = 1; i < gu.R_PAWNS.Length; i++)
+                for (int i = 1; i < game.NumPlayers; i++)
                 {
                     if (gu.R_PAWNS[i].Contains(x, y))
                     {

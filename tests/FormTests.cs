@@ -55,7 +55,14 @@ namespace PocketRackO.Tests
                 Assert.Equal(new object[] { 3, false, 50 }, new object[] { game.NumPlayers, game.IsPartnership, game.Max });
 
                 TestSupport.Click(form, "menuItem6_Click");
-                Assert.Equal(2, TestSupport.Get<Game>(form, "game").NumPlayers);
+                game = TestSupport.Get<Game>(form, "game");
+                Assert.Equal(2, game.NumPlayers);
+                // At round end the empty third pawn slot shows no rack.
+                game.HumanPlayer.InitializeHand(1, 2, 3, 4, 5, 6, 7, 8, 9, 10);
+                game.CallRackO(game.HumanPlayer);
+                press = new MouseEventArgs(MouseButtons.Left, 1, gu.R_PAWNS[2].X + 1, gu.R_PAWNS[2].Y + 1, 0);
+                form.GetType().GetMethod("RackOMainForm_MouseDown_1", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, new object[] { form, press });
+                Assert.Equal(1, TestSupport.Get<int>(form, "showPlayerIndex"));
 
                 TestSupport.Click(form, "miNewGame_Click");
                 game = TestSupport.Get<Game>(form, "game");

@@ -183,6 +183,13 @@ namespace PocketRackO.Tests
             player.InitializeHand(2, 11, 60, 59, 58, 57, 56, 55, 47, 1);
             Assert.Equal(3, player.CanPlay(20, true));
             Assert.Equal(Game.NO_CARD, player.CanPlay(5, true));
+
+            // Advanced: 40 fits no interval, but in slot 7 it locks 42 and 51 too, a rising rack.
+            Game game = new Game(4, GameDifficulty.ADVANCED, false, false);
+            game.StartGame();
+            player = new Player(game, GameDifficulty.ADVANCED);
+            player.InitializeHand(2, 8, 14, 20, 26, 32, 38, 44, 42, 51);
+            Assert.Equal(7, player.CanPlay(40, false));
         }
     }
 }

@@ -259,7 +259,8 @@ namespace PocketRackO.Engine
 					}  
 					i++;
 				}
-				return avgProb/notLocked;
+				// As in MinIntervalProb, a hand with no free slot reports the best possible ratio.
+				return notLocked == 0 ? 1 : avgProb/notLocked;
 			}				
 		}
 
