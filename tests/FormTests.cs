@@ -46,8 +46,7 @@ namespace PocketRackO.Tests
                 Assert.Equal(4, game.NumPlayers);
                 // Pressing the partner's pawn shows the partner's rack.
                 GUtils gu = TestSupport.Get<GUtils>(form, "gu");
-                MouseEventArgs press = new MouseEventArgs(MouseButtons.Left, 1, gu.R_PAWNS_2_PARTNERS.X + 1, gu.R_PAWNS_2_PARTNERS.Y + 1, 0);
-                form.GetType().GetMethod("RackOMainForm_MouseDown_1", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, new object[] { form, press });
+                TestSupport.Press(form, gu.R_PAWNS_2_PARTNERS);
                 Assert.Equal(2, TestSupport.Get<int>(form, "showPlayerIndex"));
 
                 TestSupport.Click(form, "menuItem5_Click");
@@ -60,8 +59,7 @@ namespace PocketRackO.Tests
                 // At round end the empty third pawn slot shows no rack.
                 game.HumanPlayer.InitializeHand(1, 2, 3, 4, 5, 6, 7, 8, 9, 10);
                 game.CallRackO(game.HumanPlayer);
-                press = new MouseEventArgs(MouseButtons.Left, 1, gu.R_PAWNS[2].X + 1, gu.R_PAWNS[2].Y + 1, 0);
-                form.GetType().GetMethod("RackOMainForm_MouseDown_1", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, new object[] { form, press });
+                TestSupport.Press(form, gu.R_PAWNS[2]);
                 Assert.Equal(1, TestSupport.Get<int>(form, "showPlayerIndex"));
 
                 TestSupport.Click(form, "miNewGame_Click");

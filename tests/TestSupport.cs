@@ -1,6 +1,8 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
 
@@ -43,6 +45,15 @@ namespace PocketRackO.Tests
         public static void Click(object form, string handler)
         {
             form.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { form, EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Presses the table just inside an area's corner, as a tap there does.
+        /// </summary>
+        public static void Press(object form, Rectangle area)
+        {
+            MouseEventArgs press = new MouseEventArgs(MouseButtons.Left, 1, area.X + 1, area.Y + 1, 0);
+            form.GetType().GetMethod("RackOMainForm_MouseDown_1", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { form, press });
         }
     }
 }
