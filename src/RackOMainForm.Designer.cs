@@ -70,7 +70,7 @@ namespace PocketRackO
             // miNewClassicGame
             // 
             this.miNewClassicGame.Text = "Classic Game";
-            this.miNewClassicGame.Click += new System.EventHandler(this.miNewGame_Click);
+            this.miNewClassicGame.Click += new System.EventHandler(this.miNewClassicGame_Click);
 
             // 
             // miPartners
@@ -85,12 +85,12 @@ namespace PocketRackO
             this.miNewGame.Text = "New Game";
 
             this.mi3PlayerGame.Text = "3-player Game";
-            this.mi3PlayerGame.Click += new System.EventHandler(this.menuItem5_Click);
+            this.mi3PlayerGame.Click += new System.EventHandler(this.mi3PlayerGame_Click);
             // 
             // mi2PlayerGame
             // 
             this.mi2PlayerGame.Text = "2-player Game";
-            this.mi2PlayerGame.Click += new System.EventHandler(this.menuItem6_Click);
+            this.mi2PlayerGame.Click += new System.EventHandler(this.mi2PlayerGame_Click);
             // 
             // menuItem8
             // 
@@ -159,7 +159,7 @@ namespace PocketRackO
             // 
             this.miNextRound.Enabled = false;
             this.miNextRound.Text = "Continue";
-            this.miNextRound.Click += new System.EventHandler(this.miNextTurn_Click);
+            this.miNextRound.Click += new System.EventHandler(this.miNextRound_Click);
             // 
             // RackOMainForm
             // 
@@ -175,7 +175,7 @@ namespace PocketRackO
             this.Text = "Pocket Rack-O";
             this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.RackOMainForm_MouseUp);
             this.Closed += new System.EventHandler(this.RackOMainForm_Closed);
-            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.RackOMainForm_MouseDown_1);
+            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.RackOMainForm_MouseDown);
             this.ResumeLayout(false);
 
         }

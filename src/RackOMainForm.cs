@@ -588,7 +588,7 @@ namespace PocketRackO
             Close();
         }
 
-        private void miNewGame_Click(object sender, EventArgs e)
+        private void miNewClassicGame_Click(object sender, EventArgs e)
         {
             NewGame();
             Refresh();
@@ -770,7 +770,7 @@ namespace PocketRackO
             g.DrawImage(tableBitmap, gu.RACKO_MESSAGE_X, gu.RACKO_MESSAGE_Y, gu.R_RACKO_MESSAGE, GraphicsUnit.Pixel);
         }
 
-        private void RackOMainForm_MouseDown_1(object sender, MouseEventArgs e)
+        private void RackOMainForm_MouseDown(object sender, MouseEventArgs e)
         {
             if (game == null)
             {
@@ -975,14 +975,14 @@ namespace PocketRackO
             // The handler is detached while queued messages are pumped, so taps made during an
             // animation are dropped rather than replayed as moves. It is always reattached in the
             // finally block.
-            MouseDown -= new MouseEventHandler(RackOMainForm_MouseDown_1);
+            MouseDown -= new MouseEventHandler(RackOMainForm_MouseDown);
             try
             {
                 Application.DoEvents();
             }
             finally
             {
-                MouseDown += new MouseEventHandler(RackOMainForm_MouseDown_1);
+                MouseDown += new MouseEventHandler(RackOMainForm_MouseDown);
             }
         }
 
@@ -1004,7 +1004,7 @@ namespace PocketRackO
             }
         }
 
-        private void miNextTurn_Click(object sender, EventArgs e)
+        private void miNextRound_Click(object sender, EventArgs e)
         {
             if (game.IsEndTurn)
             {
@@ -1030,12 +1030,12 @@ namespace PocketRackO
             showPlayerIndex = -1;
         }
 
-        private void menuItem5_Click(object sender, EventArgs e)
+        private void mi3PlayerGame_Click(object sender, EventArgs e)
         {
             NewGame(3, false);
         }
 
-        private void menuItem6_Click(object sender, EventArgs e)
+        private void mi2PlayerGame_Click(object sender, EventArgs e)
         {
             NewGame(2, false);
         }

@@ -49,11 +49,11 @@ namespace PocketRackO.Tests
                 TestSupport.Press(form, gu.R_PAWNS_2_PARTNERS);
                 Assert.Equal(2, TestSupport.Get<int>(form, "showPlayerIndex"));
 
-                TestSupport.Click(form, "menuItem5_Click");
+                TestSupport.Click(form, "mi3PlayerGame_Click");
                 game = TestSupport.Get<Game>(form, "game");
                 Assert.Equal(new object[] { 3, false, 50 }, new object[] { game.NumPlayers, game.IsPartnership, game.Max });
 
-                TestSupport.Click(form, "menuItem6_Click");
+                TestSupport.Click(form, "mi2PlayerGame_Click");
                 game = TestSupport.Get<Game>(form, "game");
                 Assert.Equal(2, game.NumPlayers);
                 // At round end the empty third pawn slot shows no rack.
@@ -62,7 +62,7 @@ namespace PocketRackO.Tests
                 TestSupport.Press(form, gu.R_PAWNS[2]);
                 Assert.Equal(1, TestSupport.Get<int>(form, "showPlayerIndex"));
 
-                TestSupport.Click(form, "miNewGame_Click");
+                TestSupport.Click(form, "miNewClassicGame_Click");
                 game = TestSupport.Get<Game>(form, "game");
                 Assert.Equal(new object[] { 4, false }, new object[] { game.NumPlayers, game.IsPartnership });
             }

@@ -53,7 +53,7 @@ namespace PocketRackO.Tests
         public static void Press(object form, Rectangle area)
         {
             MouseEventArgs press = new MouseEventArgs(MouseButtons.Left, 1, area.X + 1, area.Y + 1, 0);
-            form.GetType().GetMethod("RackOMainForm_MouseDown_1", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { form, press });
+            form.GetType().GetMethod("RackOMainForm_MouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { form, press });
         }
     }
 }
