@@ -30,9 +30,9 @@ namespace PocketRackO
         /// Pixels of horizontal digit shift per unit of card value. It is recomputed in
         /// InitializeGameListeners because it depends on game.Max.
         /// </summary>
-        private double R;
+        private double pixelsPerCardValue;
 
-        private readonly ImageAttributes margentaTransparent = new ImageAttributes();
+        private readonly ImageAttributes magentaTransparent = new ImageAttributes();
         private readonly StringFormat stringFormatCenter = new StringFormat();
         private int showPlayerIndex = -1;
         private int humanFlashCardIndex = -1;
@@ -195,7 +195,7 @@ namespace PocketRackO
 
         protected void MyInitializeComponent()
         {
-            margentaTransparent.SetColorKey(Color.Magenta, Color.Magenta);
+            magentaTransparent.SetColorKey(Color.Magenta, Color.Magenta);
             stringFormatCenter.Alignment = StringAlignment.Center;
             stringFormatCenter.LineAlignment = StringAlignment.Center;
         }
@@ -464,7 +464,7 @@ namespace PocketRackO
         {
             // The number slides right in proportion to its value between CARD_DIGIT_X_MIN and
             // CARD_DIGIT_X_MAX. Value 0 sits at X_MIN and game.Max sits at X_MAX.
-            int x = x0 + gu.CARD_DIGIT_X_MIN + (int)(R * n);
+            int x = x0 + gu.CARD_DIGIT_X_MIN + (int)(pixelsPerCardValue * n);
             int y = y0 + gu.CARD_DIGIT_Y_MIN;
             DrawNumber(g, x, y, n);
         }
@@ -479,7 +479,7 @@ namespace PocketRackO
                 int digit = int.Parse(text.Substring(i, 1));
                 int sourceX = gu.DIGITS_X[digit];
                 int width = gu.DIGITS_W[digit];
-                g.DrawImage(tableBitmap, new Rectangle(x0, y0, width, gu.DIGIT_H), sourceX, gu.DIGITS_Y, width, gu.DIGIT_H, GraphicsUnit.Pixel, margentaTransparent);
+                g.DrawImage(tableBitmap, new Rectangle(x0, y0, width, gu.DIGIT_H), sourceX, gu.DIGITS_Y, width, gu.DIGIT_H, GraphicsUnit.Pixel, magentaTransparent);
                 x0 += width;
             }
         }
@@ -488,7 +488,7 @@ namespace PocketRackO
         {
             // Mirror of DrawCardNumber. The number starts at the card's right edge and moves left
             // as the value rises.
-            int x = x0 + gu.CARD_W - (int)(R * n);
+            int x = x0 + gu.CARD_W - (int)(pixelsPerCardValue * n);
             int y = y0 + gu.Scale * 2 + gu.CARD_H - gu.DIGIT_H;
             DrawRNumber(g, x, y, n);
         }
@@ -506,7 +506,7 @@ namespace PocketRackO
                 // Each glyph is placed to the left of the previous one, so the digits run leftward
                 // from x0.
                 x0 -= width;
-                g.DrawImage(tableBitmap, new Rectangle(x0, y0, width, gu.DIGIT_H), sourceX, gu.DIGITS_R_Y, width, gu.DIGIT_H, GraphicsUnit.Pixel, margentaTransparent);
+                g.DrawImage(tableBitmap, new Rectangle(x0, y0, width, gu.DIGIT_H), sourceX, gu.DIGITS_R_Y, width, gu.DIGIT_H, GraphicsUnit.Pixel, magentaTransparent);
             }
         }
 
@@ -626,8 +626,8 @@ namespace PocketRackO
             game.OnShuffle += new Game.GameDelegate(game_OnShuffle);
             game.OnGameEnd += new Game.PlayerDelegate(game_OnGameEnd);
             // Requires game.Max to be non-zero. For example, a 60-pixel digit range with Max 60
-            // gives R = 1.
-            R = 1d * (gu.CARD_DIGIT_X_MAX - gu.CARD_DIGIT_X_MIN) / game.Max;
+            // gives 1 pixel per value.
+            pixelsPerCardValue = 1d * (gu.CARD_DIGIT_X_MAX - gu.CARD_DIGIT_X_MIN) / game.Max;
             winPlayer = null;
         }
 
