@@ -252,8 +252,8 @@ namespace PocketRackO
 
         private void DrawPile(Graphics g)
         {
-            // -1 means the pile is empty, so nothing is drawn for it.
-            if (game.DrawPileTop != -1)
+            // NO_CARD means the pile is empty, so nothing is drawn for it.
+            if (game.DrawPileTop != Game.NO_CARD)
             {
                 if (game.DrawSelected)
                 {
@@ -268,7 +268,7 @@ namespace PocketRackO
                     g.DrawImage(tableBitmap, gu.CARD_DRAW_PILE_X, gu.CARD_DRAW_PILE_Y, gu.R_CARD_BACK, GraphicsUnit.Pixel);
                 }
             }
-            if (game.DiscardPileTop != -1)
+            if (game.DiscardPileTop != Game.NO_CARD)
             {
                 if (flashDiscard)
                 {
