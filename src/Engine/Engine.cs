@@ -8,20 +8,21 @@ namespace PocketRackO.Engine {
     public enum GameDifficulty : int { EASY = 0, NORMAL = 1, ADVANCED = 2 }
 
     /// <summary>
-    /// Интерфейс операционной системы.
+    /// Что стратегия помнит об игре: старшую карту колоды
+    /// и карты, ушедшие в сброс.
     /// </summary>
     public interface Memory {
         /// <summary>
-        /// Возвращает данные об общем объеме
-        /// памяти, установленной в устройстве. (байты)
+        /// Возвращает старшую карту колоды
+        /// (40, 50 или 60 по числу игроков).
         /// </summary>
         int Max { get; }
 
         /// <summary>
-        /// Возвращает информацию об объеме свободных
-        /// ресурсов заданного типа. (байты)
+        /// Возвращает число карт интервала,
+        /// которых нет в сбросе.
         /// </summary>
-        /// <param name="i">Тип памяти</param>
-        int Available(Interval i);
+        /// <param name="interval">Интервал значений карт</param>
+        int Available(Interval interval);
     }
 }
