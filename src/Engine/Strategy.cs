@@ -292,9 +292,9 @@ namespace PocketRackO.Engine
 				for (int i = 0; i < 10; i++) {
 					if (!hand[i].IsLocked) {
 						Interval interval = intervals[i];
-						float avgprob = 1.0f * memory.Available(interval) / interval.Length;
-						if (avgprob < minprob) {
-							minprob = avgprob;
+						float prob = 1.0f * memory.Available(interval) / interval.Length;
+						if (prob < minprob) {
+							minprob = prob;
 						}						
 					}
 				}
