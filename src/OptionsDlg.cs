@@ -55,8 +55,7 @@ namespace PocketRackO {
             // 
             // cbDifficulty
             // 
-            cbDifficulty.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Left) 
-                | AnchorStyles.Right)));
+            cbDifficulty.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             cbDifficulty.Location = new System.Drawing.Point(3, 27);
             cbDifficulty.Name = "cbDifficulty";
             cbDifficulty.Size = new System.Drawing.Size(234, 22);
@@ -83,8 +82,7 @@ namespace PocketRackO {
             // 
             // tbSpeed
             // 
-            tbSpeed.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Left) 
-                | AnchorStyles.Right)));
+            tbSpeed.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             tbSpeed.Location = new System.Drawing.Point(3, 75);
             tbSpeed.Maximum = 5;
             tbSpeed.Minimum = 1;
@@ -95,8 +93,7 @@ namespace PocketRackO {
             // 
             // cb2Players
             // 
-            cb2Players.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Left) 
-                | AnchorStyles.Right)));
+            cb2Players.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             cb2Players.Location = new System.Drawing.Point(3, 108);
             cb2Players.Name = "cb2Players";
             cb2Players.Size = new System.Drawing.Size(234, 20);
@@ -136,7 +133,7 @@ namespace PocketRackO {
         private void MyInitializeComponents(Options options) {
             // The combo's item order must match the GameDifficulty enum values, because the index
             // is cast straight to and from the enum.
-            cbDifficulty.SelectedIndex = ((int) options.Difficulty);
+            cbDifficulty.SelectedIndex = (int) options.Difficulty;
             // Values outside the trackbar's 1..5 range would make setting Value throw, so a
             // missing or corrupt saved speed falls back to the middle setting 3.
             if (options.AnimationSpeed > 0 && options.AnimationSpeed < 6) {

@@ -166,9 +166,9 @@ namespace PocketRackO
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
-            this.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(25)))), ((int)(((byte)(123)))), ((int)(((byte)(48)))));
+            this.BackColor = System.Drawing.Color.FromArgb(25, 123, 48);
             this.ClientSize = new System.Drawing.Size(240, 268);
-            this.Font = new System.Drawing.Font("Tahoma", ((float)(7F)), System.Drawing.FontStyle.Regular);
+            this.Font = new System.Drawing.Font("Tahoma", 7F, System.Drawing.FontStyle.Regular);
 
             this.Menu = this.mainMenu1;
             this.Name = "RackOMainForm";
