@@ -399,16 +399,16 @@ namespace PocketRackO
             }
         }
 
-        private void DrawTable(Graphics g, int x0, int y0, Player p, int selectedCount, Interval r)
+        private void DrawTable(Graphics g, int x0, int y0, Player p, int selectedCount, Interval perfectRun)
         {
             g.DrawImage(tableBitmap, x0, y0, new Rectangle(gu.PILE_10_X0, gu.PILE_10_Y0, gu.PILE_10_W, gu.PILE_10_H), GraphicsUnit.Pixel);
             if (selectedCount > 0)
             {
-                if (r != null)
+                if (perfectRun != null)
                 {
                     // The interval uses rack indices, but rows count from the top. For example,
                     // indices 2..5 become rows 4..7.
-                    r = new Interval(9 - r.Max, 9 - r.Min);
+                    perfectRun = new Interval(9 - perfectRun.Max, 9 - perfectRun.Min);
                 }
                 int x = x0 + gu.Scale * 4;
                 int y = y0 + gu.Scale * 4;
@@ -420,16 +420,16 @@ namespace PocketRackO
                 {
                     // A full rack uses the "_2" highlight for its Rack-O cards and the "_3"
                     // variant for cards inside the perfect run.
-                    g.DrawImage(tableBitmap, x, y, r != null && r.Contains(0) ? gu.R_HIGHLIGHTED_FORE_TOP_3 : gu.R_HIGHLIGHTED_FORE_TOP_2, GraphicsUnit.Pixel);
+                    g.DrawImage(tableBitmap, x, y, perfectRun != null && perfectRun.Contains(0) ? gu.R_HIGHLIGHTED_FORE_TOP_3 : gu.R_HIGHLIGHTED_FORE_TOP_2, GraphicsUnit.Pixel);
                     for (int row = 1; row <= 8; row++)
                     {
-                        g.DrawImage(tableBitmap, x, y + row * gu.CARD_PILE_DH, r != null && r.Contains(row) ? gu.R_HIGHLIGHTED_FORE_MIDDLE_3 : gu.R_HIGHLIGHTED_FORE_MIDDLE_2, GraphicsUnit.Pixel);
+                        g.DrawImage(tableBitmap, x, y + row * gu.CARD_PILE_DH, perfectRun != null && perfectRun.Contains(row) ? gu.R_HIGHLIGHTED_FORE_MIDDLE_3 : gu.R_HIGHLIGHTED_FORE_MIDDLE_2, GraphicsUnit.Pixel);
                     }
-                    g.DrawImage(tableBitmap, x, y + 9 * gu.CARD_PILE_DH, r != null && r.Contains(9) ? gu.R_HIGHLIGHTED_FORE_BOTTOM_3 : gu.R_HIGHLIGHTED_FORE_BOTTOM_2, GraphicsUnit.Pixel);
+                    g.DrawImage(tableBitmap, x, y + 9 * gu.CARD_PILE_DH, perfectRun != null && perfectRun.Contains(9) ? gu.R_HIGHLIGHTED_FORE_BOTTOM_3 : gu.R_HIGHLIGHTED_FORE_BOTTOM_2, GraphicsUnit.Pixel);
                 }
                 else
                 {
-                    g.DrawImage(tableBitmap, x, y + 9 * gu.CARD_PILE_DH, r != null && r.Contains(9) ? gu.R_HIGHLIGHTED_FORE_BOTTOM_3 : gu.R_HIGHLIGHTED_FORE_BOTTOM_2, GraphicsUnit.Pixel);
+                    g.DrawImage(tableBitmap, x, y + 9 * gu.CARD_PILE_DH, perfectRun != null && perfectRun.Contains(9) ? gu.R_HIGHLIGHTED_FORE_BOTTOM_3 : gu.R_HIGHLIGHTED_FORE_BOTTOM_2, GraphicsUnit.Pixel);
                     // A partial run covers the bottom selectedCount rows. With selectedCount 4,
                     // rows 6, 7 and 8 are drawn here and row 9 was drawn above. Its first row uses
                     // the "LAST" sprite to close the highlighted band.
@@ -438,11 +438,11 @@ namespace PocketRackO
                         int row = 10 - selectedCount + s;
                         if (s == 0)
                         {
-                            g.DrawImage(tableBitmap, x, y + row * gu.CARD_PILE_DH, r != null && r.Contains(row) ? gu.R_HIGHLIGHTED_FORE_MIDDLE_3 : gu.R_HIGHLIGHTED_FORE_MIDDLE_LAST, GraphicsUnit.Pixel);
+                            g.DrawImage(tableBitmap, x, y + row * gu.CARD_PILE_DH, perfectRun != null && perfectRun.Contains(row) ? gu.R_HIGHLIGHTED_FORE_MIDDLE_3 : gu.R_HIGHLIGHTED_FORE_MIDDLE_LAST, GraphicsUnit.Pixel);
                         }
                         else
                         {
-                            g.DrawImage(tableBitmap, x, y + row * gu.CARD_PILE_DH, r != null && r.Contains(row) ? gu.R_HIGHLIGHTED_FORE_MIDDLE_3 : gu.R_HIGHLIGHTED_FORE_MIDDLE_2, GraphicsUnit.Pixel);
+                            g.DrawImage(tableBitmap, x, y + row * gu.CARD_PILE_DH, perfectRun != null && perfectRun.Contains(row) ? gu.R_HIGHLIGHTED_FORE_MIDDLE_3 : gu.R_HIGHLIGHTED_FORE_MIDDLE_2, GraphicsUnit.Pixel);
                         }
                     }
                 }
