@@ -37,6 +37,10 @@ namespace PocketRackO
         private int showPlayerIndex = -1;
         private int humanFlashCardIndex = -1;
         private int computerFlashCardIndex = -1;
+        /// <summary>
+        /// How many EatMouseClicks pumps are running, nested in a move or in the computers' turns.
+        /// </summary>
+        private int eatingMouseClicks;
         private readonly Font smallFont = new Font(FontFamily.GenericSerif, 5f, FontStyle.Regular);
         private GUtils gu = new GUtils(false);
         /// <summary>
@@ -585,7 +589,13 @@ namespace PocketRackO
                 game.ExitGame();
             }
             // Close, not Application.Exit: under Mono only Close raises Closed, which saves the game.
-            Close();
+            // An Exit taken while EatMouseClicks pumps is closed by EatMouseClicks once the pumps
+            // are over, so the turns on the stack finish first and Mono's pump does not swallow the
+            // quit message that ends Application.Run.
+            if (eatingMouseClicks == 0)
+            {
+                Close();
+            }
         }
 
         private void miNewClassicGame_Click(object sender, EventArgs e)
@@ -648,6 +658,12 @@ namespace PocketRackO
 
         private void game_OnGameEnd(Player player)
         {
+            // A game that ends in the turns left after Exit shows no box: the form is disabled
+            // while one is up, so it would drop the close that Exit posted.
+            if (game.IsStopped)
+            {
+                return;
+            }
             winPlayer = player;
             miNextRound.Enabled = false;
             Invalidate();
@@ -974,15 +990,26 @@ namespace PocketRackO
         {
             // The handler is detached while queued messages are pumped, so taps made during an
             // animation are dropped rather than replayed as moves. It is always reattached in the
-            // finally block.
+            // finally block. Once Exit has stopped the game nothing is pumped; the close is posted
+            // and runs after the remaining turns, which then no longer wait.
+            if (game.IsStopped)
+            {
+                return;
+            }
             MouseDown -= new MouseEventHandler(RackOMainForm_MouseDown);
+            eatingMouseClicks++;
             try
             {
                 Application.DoEvents();
             }
             finally
             {
+                eatingMouseClicks--;
                 MouseDown += new MouseEventHandler(RackOMainForm_MouseDown);
+            }
+            if (game.IsStopped && eatingMouseClicks == 0)
+            {
+                BeginInvoke(new MethodInvoker(Close));
             }
         }
 

@@ -186,6 +186,29 @@ namespace PocketRackO.Tests
             {
                 Assert.Null(key.GetValue("SaveData"));
             }
+
+            // An Exit taken while the computers move closes the form once their turns are done.
+            form = new RackOMainForm();
+            form.Show();
+            game = TestSupport.Get<Game>(form, "game");
+            game.OnNextRound += delegate
+            {
+                if (game.TurnPlayerIndex == 2)
+                {
+                    form.BeginInvoke(new MethodInvoker(delegate { TestSupport.Click(form, "miExit_Click"); }));
+                }
+            };
+            GUtils gu = TestSupport.Get<GUtils>(form, "gu");
+            TestSupport.Press(form, gu.R_DISCARD_PILE);
+            TestSupport.Press(form, gu.R_LAST_PILE_CARD);
+            Assert.False(form.IsDisposed);
+            Application.DoEvents();
+            Assert.True(form.IsDisposed);
+            using (RackOMainForm resumed = new RackOMainForm())
+            {
+                game = TestSupport.Get<Game>(resumed, "game");
+                Assert.Same(game.HumanPlayer, game.TurnPlayer);
+            }
         }
     }
 }
